@@ -232,10 +232,10 @@ public class GameManager : MonoBehaviour {
 			}else if(MissionsMenu.activeSelf){
 				ShowMissionsMenu();
 				PauseGame();
-			}else if(ShopMenu.GetComponent<ShopScript>().Tab1.activeSelf){
+			}else if(ShopMenu.GetComponent<ShopScript>().Tab1.activeInHierarchy){
 				ShowShopMenuTab_1();
 				PauseGame();
-			}else if(ShopMenu.GetComponent<ShopScript>().Tab2.activeSelf){
+			}else if(ShopMenu.GetComponent<ShopScript>().Tab2.activeInHierarchy){
 				ShowShopMenuTab_2();
 				PauseGame();
 			}else if(RealEstateMenu.activeSelf){
@@ -526,16 +526,16 @@ public class GameManager : MonoBehaviour {
 				}
 			}
 			if(RandomBuildingType == 1){
-				RandomBuildingID = Random.Range(1,HighClass.Count);
+				RandomBuildingID = Random.Range(0,HighClass.Count);
 			}
 			if(RandomBuildingType == 2){
-				RandomBuildingID = Random.Range(1,LowClass.Count);
+				RandomBuildingID = Random.Range(0,LowClass.Count);
 			}
 			if(RandomBuildingType == 3){
-				RandomBuildingID = Random.Range(1,HighClass.Count);
+				RandomBuildingID = Random.Range(0,MidClass.Count);
 			}
 			Debug.Log("Building Type: " + RandomBuildingType + " | Random building ID; " + RandomBuildingID);
-			PM.CurrentBuilding = BuildingArray[RandomBuildingID].GetComponent<BuildingScript>();
+			PM.CurrentBuilding = (RandomBuildingType == 1 ? HighClass : RandomBuildingType == 2 ? LowClass : MidClass)[RandomBuildingID].GetComponent<BuildingScript>();
 		}
 
 		PM.CurrentBuilding.EnterBuilding(true);
@@ -553,7 +553,7 @@ public class GameManager : MonoBehaviour {
 		HasMission = false;
 		IsInsideBuilding = false;
 		CurrentMissionType = 0;
-		CarDeliverySpot.SetActive(false);
+		if(CarDeliverySpot != null){CarDeliverySpot.SetActive(false);}
 
 		MissionInfoButton.SetActive(false);
 		PM.CanEnterExitBuilding = false;
@@ -690,7 +690,7 @@ public class GameManager : MonoBehaviour {
 
 			PlayerCar.SetActive(false);
 			//We check if the player is inside a building, if not we place the other car next to the old one
-			if(PM.CurrentBuilding.BuildingCarSpawnPosition != null){
+			if(PM.CurrentBuilding != null){
 				PlayerCarGO_1.transform.position = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.position;
 				PlayerCarGO_1.transform.eulerAngles = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.eulerAngles;
 				PlayerCarGO_1.transform.Rotate(0,90,0);
@@ -716,7 +716,7 @@ public class GameManager : MonoBehaviour {
 			
 			PlayerCar.SetActive(false);
 			//We check if the player is inside a building, if not we place the other car next to the old one
-			if(PM.CurrentBuilding.BuildingCarSpawnPosition != null){
+			if(PM.CurrentBuilding != null){
 				PlayerCarGO_2.transform.position = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.position;
 				PlayerCarGO_2.transform.eulerAngles = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.eulerAngles;
 				PlayerCarGO_2.transform.Rotate(0,90,0);
@@ -740,7 +740,7 @@ public class GameManager : MonoBehaviour {
 			
 			PlayerCar.SetActive(false);
 			//We check if the player is inside a building, if not we place the other car next to the old one
-			if(PM.CurrentBuilding.BuildingCarSpawnPosition != null){
+			if(PM.CurrentBuilding != null){
 				PlayerCarGO_3.transform.position = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.position;
 				PlayerCarGO_3.transform.eulerAngles = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.eulerAngles;
 				PlayerCarGO_3.transform.Rotate(0,90,0);
@@ -764,7 +764,7 @@ public class GameManager : MonoBehaviour {
 			
 			PlayerCar.SetActive(false);
 			//We check if the player is inside a building, if not we place the other car next to the old one
-			if(PM.CurrentBuilding.BuildingCarSpawnPosition != null){
+			if(PM.CurrentBuilding != null){
 				PlayerCarGO_4.transform.position = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.position;
 				PlayerCarGO_4.transform.eulerAngles = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.eulerAngles;
 				PlayerCarGO_4.transform.Rotate(0,90,0);
@@ -788,7 +788,7 @@ public class GameManager : MonoBehaviour {
 			
 			PlayerCar.SetActive(false);
 			//We check if the player is inside a building, if not we place the other car next to the old one
-			if(PM.CurrentBuilding.BuildingCarSpawnPosition != null){
+			if(PM.CurrentBuilding != null){
 				PlayerCarGO_5.transform.position = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.position;
 				PlayerCarGO_5.transform.eulerAngles = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.eulerAngles;
 				PlayerCarGO_5.transform.Rotate(0,90,0);
@@ -812,7 +812,7 @@ public class GameManager : MonoBehaviour {
 			
 			PlayerCar.SetActive(false);
 			//We check if the player is inside a building, if not we place the other car next to the old one
-			if(PM.CurrentBuilding.BuildingCarSpawnPosition != null){
+			if(PM.CurrentBuilding != null){
 				PlayerCarGO_6.transform.position = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.position;
 				PlayerCarGO_6.transform.eulerAngles = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.eulerAngles;
 				PlayerCarGO_6.transform.Rotate(0,90,0);
@@ -836,7 +836,7 @@ public class GameManager : MonoBehaviour {
 			
 			PlayerCar.SetActive(false);
 			//We check if the player is inside a building, if not we place the other car next to the old one
-			if(PM.CurrentBuilding.BuildingCarSpawnPosition != null){
+			if(PM.CurrentBuilding != null){
 				PlayerCarGO_7.transform.position = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.position;
 				PlayerCarGO_7.transform.eulerAngles = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.eulerAngles;
 				PlayerCarGO_7.transform.Rotate(0,90,0);
@@ -860,7 +860,7 @@ public class GameManager : MonoBehaviour {
 			
 			PlayerCar.SetActive(false);
 			//We check if the player is inside a building, if not we place the other car next to the old one
-			if(PM.CurrentBuilding.BuildingCarSpawnPosition != null){
+			if(PM.CurrentBuilding != null){
 				PlayerCarGO_8.transform.position = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.position;
 				PlayerCarGO_8.transform.eulerAngles = PM.CurrentBuilding.BuildingCarSpawnPosition.transform.eulerAngles;
 				PlayerCarGO_8.transform.Rotate(0,90,0);

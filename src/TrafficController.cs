@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections;
+
+public class TrafficController : MonoBehaviour {
+
+	public GameObject[] AiCars;
+}
