@@ -596,10 +596,10 @@ public class GameManager : MonoBehaviour {
 	 * so we need to play with vars.
 	 ****************************/
 	public void FinishMission(){
-		// The rating counter goes up on every finished mission. AskForRating shows the prompt and
-		// resets the counter once it reaches 7.
+		// The rating counter goes up on every finished mission. AskForRating, called after the
+		// reward notice so that the notice doesn't hide its question, shows the prompt and resets the
+		// counter once it reaches 7.
 		PlayerPrefs.SetInt("AskForRating",(PlayerPrefs.GetInt("AskForRating") + 1));
-		AskForRating();
 
 		SM.PlayEarnedMoney();
 		if(CurrentMissionType == 1){//Car robbery
@@ -666,6 +666,7 @@ public class GameManager : MonoBehaviour {
 
 		AI.CheckMission();
 		MissionInfoButton.SetActive(false);
+		AskForRating();
 
 		// Levelling up needs experience strictly above 25 times the level. For example, at level 2
 		// the player needs 51 experience. LevelUp sets experience to 0, so any excess is dropped.
