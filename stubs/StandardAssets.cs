@@ -17,10 +17,10 @@ namespace UnityStandardAssets.Characters.ThirdPerson {
 	public class ThirdPersonUserControl : MonoBehaviour {
 		public List<GameObject> PlayerWaypoints = new List<GameObject>();
 		public bool WalkingWaypoints;
-		public float WalkSpeed = 2;
 
-		// The character walks to the last waypoint, drops it and goes on to the one before; once the
-		// first (CWP_1, at the door) is reached, the car that the waypoints belong to is entered.
+		// The character walks, at 2 units a second times its move speed multiplier, to the last waypoint,
+		// drops it and goes on to the one before; once the first (CWP_1, at the door) is reached, the car
+		// that the waypoints belong to is entered.
 		void Update(){
 			if(!WalkingWaypoints){ return; }
 			if(PlayerWaypoints.Count == 0){
@@ -30,7 +30,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson {
 			GameObject Waypoint = PlayerWaypoints[PlayerWaypoints.Count - 1];
 			Vector3 Way = Waypoint.transform.position - transform.position;
 			Way.y = 0;
-			float Step = WalkSpeed * GetComponent<ThirdPersonCharacter>().m_MoveSpeedMultiplier * Time.deltaTime;
+			float Step = 2 * GetComponent<ThirdPersonCharacter>().m_MoveSpeedMultiplier * Time.deltaTime;
 			if(Way.magnitude > Step){
 				transform.rotation = Quaternion.LookRotation(Way);
 				transform.position += Way.normalized * Step;

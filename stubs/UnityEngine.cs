@@ -211,9 +211,7 @@ namespace UnityEngine {
 		public static Vector3 operator +(Vector3 A, Vector3 B){ return new Vector3(A.x + B.x, A.y + B.y, A.z + B.z); }
 		public static Vector3 operator -(Vector3 A, Vector3 B){ return new Vector3(A.x - B.x, A.y - B.y, A.z - B.z); }
 		public static Vector3 operator *(Vector3 A, float F){ return new Vector3(A.x * F, A.y * F, A.z * F); }
-		public static Vector3 operator *(float F, Vector3 A){ return A * F; }
 		public static Vector3 operator /(Vector3 A, float F){ return new Vector3(A.x / F, A.y / F, A.z / F); }
-		public override string ToString(){ return "(" + x.ToString("0.0") + ", " + y.ToString("0.0") + ", " + z.ToString("0.0") + ")"; }
 	}
 
 	// Rotations in the engine's order (z, then x, then y), which System.Numerics' yaw-pitch-roll shares.
@@ -261,7 +259,6 @@ namespace UnityEngine {
 		static System.Random Generator = new System.Random();
 		// The upper bound is excluded for ints, as in the engine.
 		public static int Range(int Min, int Max){ return Min >= Max ? Min : Generator.Next(Min, Max); }
-		public static float Range(float Min, float Max){ return Min + (float)Generator.NextDouble() * (Max - Min); }
 		public static void InitState(int Seed){ Generator = new System.Random(Seed); }
 	}
 
@@ -366,7 +363,6 @@ namespace UnityEngine {
 	public class Animator : Behaviour {
 		Dictionary<string, bool> Bools = new Dictionary<string, bool>();
 		public void SetBool(string Name, bool Value){ Bools[Name] = Value; }
-		public bool GetBool(string Name){ return Bools.ContainsKey(Name) && Bools[Name]; }
 	}
 
 	public class WaitForSeconds {
