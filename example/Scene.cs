@@ -26,7 +26,6 @@ public static class Scene {
 
 		// The character
 		GM.PlayerCharacter = GM.PlayerGameObject = new GameObject("PlayerCharacter");
-		GM.PlayerCharacter.tag = "Player";
 		GM.PlayerCharacter.AddComponent<ThirdPersonCharacter>();
 		GM.PlayerCharacter.AddComponent<ThirdPersonUserControl>();
 		GM.PlayerCharacter.AddComponent<PlayerManager>().GM = GM;

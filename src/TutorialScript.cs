@@ -25,7 +25,6 @@ public class TutorialScript : MonoBehaviour {
 	//------------------------------------------------
 	public void StartTutorial(){
 		AtTutorialStep = 0;
-		GangstersKilled = false;
 		ShowStep();
 	}
 	public void NextStep(){
