@@ -648,8 +648,7 @@ public class GameManager : MonoBehaviour {
 				POPM.NewPopMenu(2,true,22,"Well done!\nThat will teach them a lesson!\nReward: $30",null,false,false);
 				Money += 30;
 			}
-			// DoubleReward is stored as 30 even when a takeover pays only 15.
-			PlayerPrefs.SetInt("DoubleReward",30);
+			PlayerPrefs.SetInt("DoubleReward",BuildingTakeOver ? 15 : 30);
 			PM.Player_Experience += 30;
 			SAVE.SaveGame(false);
 
@@ -881,6 +880,7 @@ public class GameManager : MonoBehaviour {
 		}else{
 			POPM.NewPopMenu(2,false,5,"You do not have enough money.\nWould you like to go to the shop?",null,false,false);
 		}
+		UpdateMoneyLabel();
 	}
 
 	//------------------------------------------------
@@ -1311,6 +1311,7 @@ public class GameManager : MonoBehaviour {
 		if(CurrentMissionType == 1 && CarTypeToSteal == PlayerGameObject.GetComponent<PlayerCar>().CarType){
 			IsDrivingMissionCar = true;
 			POPM.NewPopMenu(2,true,0,"Well done!\nYou got the car i want.\nNow drive it to the delivery area to get paid!",null,false,false);
+			if(CarDeliverySpot != null){CarDeliverySpot.SetActive(false);}
 			CarDeliverySpot = CarDeliverySpotArray[Random.Range(0,CarDeliverySpotArray.Length)];
 			CarDeliverySpot.SetActive(true);
 		}
@@ -1444,6 +1445,7 @@ public class GameManager : MonoBehaviour {
 			Money += 50;
 			SM.PlayMissionFinish();
 			SAVE.SaveGame(false);
+			UpdateMoneyLabel();
 		}
 	}
 }
