@@ -1,5 +1,5 @@
 // One test a job of shared/JOBS.md, through GameManager in the scene that example/ builds, stepping
-// the player loop; then the rules that the jobs rest on, and the faults of issue 7.
+// the player loop; then the rules that the jobs rest on, and faults that GameManager had.
 using System;
 using System.IO;
 using System.Linq;
@@ -461,7 +461,7 @@ public class GameTests {
 		Assert.Equal(Building.Entrance.transform.position, GM.PlayerCharacter.transform.position);
 	}
 
-	// Issue 7, 2: a car-steal mission quit before the car was entered.
+	// A car-steal mission quit before the car was entered.
 	[Fact]
 	public void QuitMission_BeforeTheWantedCarWasEntered_EndsTheMission(){
 		Launch(0);
@@ -472,7 +472,7 @@ public class GameTests {
 		Assert.False(GM.Paused || GM.PauseMenu.activeSelf);
 	}
 
-	// Issue 7, 3: Escape once the shop has been opened and closed.
+	// Escape once the shop has been opened and closed.
 	[Fact]
 	public void Escape_AfterTheShopWasClosed_ShowsThePauseMenu(){
 		Launch(0);
@@ -484,7 +484,7 @@ public class GameTests {
 		Assert.True(GM.Paused && GM.PauseMenu.activeSelf);
 	}
 
-	// Issue 7, 4: the shootout's building is of the drawn class (1 high: type 1, 2 low: 3, 3 middle: 4).
+	// The shootout's building is of the drawn class (1 high: type 1, 2 low: 3, 3 middle: 4).
 	[Fact]
 	public void Shootout_TakesABuildingOfTheDrawnClass(){
 		Launch(0);
