@@ -473,17 +473,17 @@ public class GameManager : MonoBehaviour {
 		CheckLastMissionTime = 0;
 		CurrentMissionType = 2;
 
-		int a = Random.Range(0,PackageSpawnArray.Length);
+		int RandomSpawnID = Random.Range(0,PackageSpawnArray.Length);
 		// The upper bound is excluded, so package prefabs Package_1 to Package_12 must exist.
 		// PackageSpawnArray must not be empty.
-		GameObject P = (GameObject)Instantiate(Resources.Load("MissionItems/Packages/Package_" + Random.Range(1,13), typeof(GameObject)));
-		P.transform.position = PackageSpawnArray[a].transform.position;
+		GameObject Package = (GameObject)Instantiate(Resources.Load("MissionItems/Packages/Package_" + Random.Range(1,13), typeof(GameObject)));
+		Package.transform.position = PackageSpawnArray[RandomSpawnID].transform.position;
 		// The package is raised 1 unit above the spawn point. The same spawn point also serves as
 		// the delivery spot.
-		P.transform.Translate(Vector3.up);
-		PackageDeliverySpot = PackageSpawnArray[a];
+		Package.transform.Translate(Vector3.up);
+		PackageDeliverySpot = PackageSpawnArray[RandomSpawnID];
 		PackageDeliverySpot.SetActive(true);
-		TargetPackage = P;
+		TargetPackage = Package;
 
 		AI.CheckMission();
 		MissionInfoButton.SetActive(true);
