@@ -1129,11 +1129,11 @@ public class GameManager : MonoBehaviour {
 		// PooledLabelUsed starts at 100, so the first call wraps it to 0. It then cycles 0 to 3,
 		// so PooledLabelArray needs at least 4 labels and the oldest one on screen is overwritten.
 		if(PooledLabelUsed > 3){PooledLabelUsed=0;}
-		Vector3 Pos2 = GameCamera.GetComponent<Camera>().WorldToScreenPoint(new Vector3(POS.x,POS.y + 2,POS.z));
+		Vector3 ScreenPos = GameCamera.GetComponent<Camera>().WorldToScreenPoint(new Vector3(POS.x,POS.y + 2,POS.z));
 		// The world point is lifted 2 units and projected to screen space, then shifted by half
 		// the screen size. This converts it to a local position measured from the centre of the
 		// UI. For example, on a 1280x720 screen a point at pixel (640,360) maps to (0,0).
-		PooledLabelArray[PooledLabelUsed].transform.localPosition = new Vector3(Pos2.x - (Screen.width / 2),Pos2.y - (Screen.height / 2),0);
+		PooledLabelArray[PooledLabelUsed].transform.localPosition = new Vector3(ScreenPos.x - (Screen.width / 2),ScreenPos.y - (Screen.height / 2),0);
 		PooledLabelArray[PooledLabelUsed].GetComponent<UILabel>().text = TXT;
 		PooledLabelArray[PooledLabelUsed].SetActive(true);
 		if(ShowDollarIcon){

@@ -15,8 +15,8 @@ public class PooledLabelScript : MonoBehaviour {
 		// DoFollow, then hides and waits to be reused.
 		if(ShownTime == 0){Spot = transform.localPosition;}
 		if(DoFollow){
-			Vector3 Pos2 = GameCamera.WorldToScreenPoint(new Vector3(TargetPosition.x,TargetPosition.y + 2,TargetPosition.z));
-			Spot = new Vector3(Pos2.x - (Screen.width / 2),Pos2.y - (Screen.height / 2),0);
+			Vector3 ScreenPos = GameCamera.WorldToScreenPoint(new Vector3(TargetPosition.x,TargetPosition.y + 2,TargetPosition.z));
+			Spot = new Vector3(ScreenPos.x - (Screen.width / 2),ScreenPos.y - (Screen.height / 2),0);
 		}
 		ShownTime += Time.deltaTime;
 		transform.localPosition = Spot + Vector3.up * (ShownTime * 50);
